@@ -1,0 +1,14 @@
+using Newtonsoft.Json;
+
+namespace QuavoRo
+{
+    /// <summary>
+    /// Empty object so innerError serializes as {} instead of null.
+    /// </summary>
+    public class InnerError
+    {
+        public InnerError()
+        {
+        }
+    }
+}

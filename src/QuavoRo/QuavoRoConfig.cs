@@ -1,0 +1,56 @@
+using System;
+
+namespace QuavoRo
+{
+    /// <summary>
+    /// Logging config object for quavoro.
+    /// </summary>
+    public class QuavoRoConfig
+    {
+        /// <summary>
+        /// Enable Debug or not
+        /// </summary>
+        public bool EnableDebug { get; set; }
+
+        /// <summary>
+        /// Enable Console or not 
+        /// </summary>
+        public bool EnableConsole { get; set; }
+        /// <summary>
+        /// Enable logging to file or not. If enabled, must provide a LogFilePath
+        /// </summary>
+        public bool EnableFile { get; set; }
+        /// <summary>
+        /// Not read by the logging code shown here.
+        /// </summary>
+        public bool EnableObservable { get; set; }
+        /// <summary>
+        /// If EnableFile is true, must provide a valid path that does not contain the filename.
+        /// </summary>
+        public string LogFilePath { get; set; }
+
+        /// <summary>
+        /// Not read by the shown code; PostErrors always posts to the service, whatever this flag
+        /// says.
+        /// </summary>
+        public bool EnableRaygun { get; set; }
+
+        public bool EnableMemory { get; set; }
+
+        /// <summary>
+        /// Not read by the shown code; the key sent is fixed in PostErrors.
+        /// </summary>
+        public string RaygunApiKey { get; set; }
+
+        /// <summary>
+        /// Information by default, the same default as LLog.Init.
+        /// </summary>
+        public LSRLevel Level { get; set; } = LSRLevel.Information;
+
+        /// <summary>
+        /// Null means no interval was chosen.
+        /// </summary>
+        public LSRRollingInterval? RollingInterval { get; set; }
+        public long? FileSizeByteLimit { get; set; }
+    }
+}
