@@ -10,7 +10,6 @@ using log4net.Appender;
 using log4net.Repository.Hierarchy;
 using System.Linq;
 using Newtonsoft.Json;
-using System.Runtime.Remoting.Messaging;
 
 namespace QuavoRo
 {

@@ -52,5 +52,16 @@ namespace QuavoRo
         /// </summary>
         public LSRRollingInterval? RollingInterval { get; set; }
         public long? FileSizeByteLimit { get; set; }
+
+        /// <summary>
+        /// Enable the test log or not. If enabled, TestLogPath names its file or folder.
+        /// </summary>
+        public bool EnableTestLog { get; set; }
+
+        /// <summary>
+        /// If EnableTestLog is true, the test log's file, or a folder ending in a separator for the
+        /// default name.
+        /// </summary>
+        public string TestLogPath { get; set; }
     }
 }

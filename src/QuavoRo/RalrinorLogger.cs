@@ -21,7 +21,7 @@ namespace QuavoRo
     /// Builds the process-wide Serilog logger from QuavoRoConfig. Each output is added only when
     /// its Enable flag is set.
     /// </summary>
-    internal class RalrinorLogger : IRalrinorLogger
+    public class RalrinorLogger : IRalrinorLogger
     {
         private const string STR_DEF_DIR = ".";
         private const string STR_DEFAULT_LOG = "LSRLogFile.log";

@@ -1,4 +1,6 @@
 using log4net.Core;
+using Serilog;
+using Serilog.Events;
 using System;
 
 namespace RaltaTia
@@ -60,6 +62,33 @@ namespace RaltaTia
                 return QuavoRo.LSRLevel.Verbose;
             }
             throw new ArgumentOutOfRangeException(nameof(level), level, null);
+        }
+
+        /// <summary>
+        /// The mappings to and from Serilog go by member name, which LSRLevel and
+        /// LSRRollingInterval share with Serilog's enums.
+        /// </summary>
+        public static LogEventLevel ToSerilog(this QuavoRo.LSRLevel level)
+        {
+            return Enum.Parse<LogEventLevel>(level.ToString());
+        }
+
+        public static RollingInterval ToSerilog(this QuavoRo.LSRRollingInterval interval)
+        {
+            return Enum.Parse<RollingInterval>(interval.ToString());
+        }
+
+        public static QuavoRo.LSRLevel ToRalrinor(this LogEventLevel level)
+        {
+            return Enum.Parse<QuavoRo.LSRLevel>(level.ToString());
+        }
+
+        /// <summary>
+        /// The display name is the member's name.
+        /// </summary>
+        public static string GetEnumDisplayName(this QuavoRo.LSRLevel level)
+        {
+            return level.ToString();
         }
 
     }
