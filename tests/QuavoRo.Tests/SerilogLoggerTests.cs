@@ -72,6 +72,8 @@ namespace QuavoRo.Tests
             logger.Info("into the file");
             Assert.Equal(folder, logger.GetLogDirectory().FullName);
             logger.Dispose();
+            // Dispose flushed and closed the process-wide logger.
+            Assert.False(Serilog.Log.Logger.IsEnabled(LogEventLevel.Fatal));
             Assert.Contains("[INF] into the file", File.ReadAllText(Path.Combine(folder, "LSRLogFile.log")));
 
             var missing = Build(new() { ["LogFilePath"] = Path.Combine(folder, "missing") + Sep });
