@@ -64,6 +64,7 @@ public class TestLogSink : ILogEventSink, IDisposable
         {
             // Dispose the existing stream writer
             _streamWriter?.Dispose();
+            _streamWriter = null;
 
             // Update the file path
             _currentFilePath = newFilePath;

@@ -186,8 +186,8 @@ namespace QuavoRo
             roller.ActivateOptions();
             hierarchy.Root.AddAppender(roller);
 
-            // Keeps every entry in memory with no limit until cleared.
-            MemoryAppender memory = new MemoryAppender();
+            // Keeps the newest entries in memory, up to RecentMemoryAppender.MaxEvents.
+            MemoryAppender memory = new RecentMemoryAppender();
             memory.ActivateOptions();
             hierarchy.Root.AddAppender(memory);
 
@@ -200,6 +200,24 @@ namespace QuavoRo
         public static void InitConfigFile(FileInfo fiConfig)
         {
             XmlConfigurator.Configure(fiConfig);
+        }
+
+        /// <summary>
+        /// A memory appender that drops its oldest entry once it holds more than MaxEvents, so a
+        /// long run does not fill the process memory.
+        /// </summary>
+        private class RecentMemoryAppender : MemoryAppender
+        {
+            private const int MaxEvents = 10000;
+
+            protected override void Append(LoggingEvent loggingEvent)
+            {
+                base.Append(loggingEvent);
+                if (m_eventsList.Count > MaxEvents)
+                {
+                    m_eventsList.RemoveAt(0);
+                }
+            }
         }
 
     }

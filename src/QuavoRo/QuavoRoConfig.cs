@@ -59,8 +59,7 @@ namespace QuavoRo
         public bool EnableTestLog { get; set; }
 
         /// <summary>
-        /// If EnableTestLog is true, the test log's file, or a folder ending in a separator for the
-        /// default name.
+        /// If EnableTestLog is true, the test log's file, or an existing folder for the default name.
         /// </summary>
         public string TestLogPath { get; set; }
     }

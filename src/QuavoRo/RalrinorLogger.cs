@@ -192,7 +192,7 @@ namespace QuavoRo
                     // Does Direcotry Already Exists?
                     if (Directory.Exists(logFilePath))
                     {
-                        LogFileDirectory = Path.GetDirectoryName(logFilePath);
+                        LogFileDirectory = Path.TrimEndingDirectorySeparator(logFilePath);
                     }
                 }
             }
@@ -230,7 +230,8 @@ namespace QuavoRo
                     // Does the Directory exists?
                     if (Directory.Exists(logFilePath))
                     {
-                        TestLogFileDirectory = Path.GetDirectoryName(logFilePath);
+                        TestLogFileName = STR_DEFAULT_TEST_LOG;
+                        TestLogFileDirectory = Path.TrimEndingDirectorySeparator(logFilePath);
                     }
                 }
             }

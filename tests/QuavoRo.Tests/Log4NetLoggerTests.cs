@@ -46,6 +46,12 @@ namespace QuavoRo.Tests
             Assert.Equal(2, lines.Length);
             Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d,\d{3} \[\S+\] ERROR QuavoRo.LLog - static error$", lines[1]);
             Assert.Equal(folder, new LLog(LLog.AppLog).GetLogDirectory().FullName);
+            for (var i = 0; i < 10000; i++)
+            {
+                LLog.Info($"entry {i}");
+            }
+            Assert.Equal(10000, Logged().Length);
+            Assert.Equal("INFO entry 0", Logged()[0]);
 
             Repository.ResetConfiguration();
             LLog.Init("", LSRLevel.Information);

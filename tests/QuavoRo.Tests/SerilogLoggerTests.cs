@@ -76,6 +76,10 @@ namespace QuavoRo.Tests
             Assert.False(Serilog.Log.Logger.IsEnabled(LogEventLevel.Fatal));
             Assert.Contains("[INF] into the file", File.ReadAllText(Path.Combine(folder, "LSRLogFile.log")));
 
+            var noSeparator = Build(new() { ["LogFilePath"] = folder });
+            Assert.Equal(folder, noSeparator.GetLogDirectory().FullName);
+            noSeparator.Dispose();
+
             var missing = Build(new() { ["LogFilePath"] = Path.Combine(folder, "missing") + Sep });
             Assert.Equal(Environment.CurrentDirectory, missing.GetLogDirectory().FullName);
             missing.Dispose();
@@ -111,10 +115,12 @@ namespace QuavoRo.Tests
             var error = new InvalidOperationException("burner out");
             logger.Debug("watching");
             logger.Error("failed", error);
+            Serilog.Log.Information("charged batch {Batch}", 7);
             logger.Dispose();
 
             var events = logger.ViewModel.LogEvents;
-            Assert.Equal(new[] { LSRLevel.Information, LSRLevel.Debug, LSRLevel.Error }, events.Select(e => e.Level));
+            Assert.Equal(new[] { LSRLevel.Information, LSRLevel.Debug, LSRLevel.Error, LSRLevel.Information }, events.Select(e => e.Level));
+            Assert.Equal("charged batch 7", events[3].Message);
             Assert.Equal($"[{events[1].Timestamp:yyyy-MM-dd HH:mm:ss.fff} Debug] watching", events[1].ToString());
             Assert.Equal($"[{events[2].Timestamp:yyyy-MM-dd HH:mm:ss.fff} Error] failed {error}", events[2].ToString());
 
@@ -147,6 +153,9 @@ namespace QuavoRo.Tests
             logger.Warn("first file");
             logger.ChangeTestLogFileName(Path.Combine(folder, "second.log"));
             logger.Info("second file");
+            var third = Directory.CreateTempSubdirectory("quavoro-").FullName;
+            logger.ChangeTestLogFileName(third);
+            logger.Info("third file");
             logger.Dispose();
 
             var first = File.ReadAllLines(Path.Combine(folder, "LSRTestLog.log"));
@@ -157,6 +166,7 @@ namespace QuavoRo.Tests
             var second = File.ReadAllLines(Path.Combine(folder, "second.log"));
             Assert.StartsWith("New log started...", second[0]);
             Assert.EndsWith(" [Information] second file", Assert.Single(second.Skip(1)));
+            Assert.EndsWith(" [Information] third file", File.ReadAllLines(Path.Combine(third, "LSRTestLog.log"))[1]);
         }
 
         [Fact]

@@ -17,8 +17,8 @@ namespace QuavoRo.Standard
         public LSRLogEvent(LogEvent le)
         {
             Timestamp = le.Timestamp;
-            // Stores the raw template text, so placeholders such as {Name} stay unfilled.
-            Message = le.MessageTemplate.Text;
+            // Renders the template, so placeholders such as {Name} show the logged values.
+            Message = le.RenderMessage();
             Level = le.Level.ToRalrinor();
             Exception = le.Exception;
         }
