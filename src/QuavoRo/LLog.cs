@@ -14,20 +14,20 @@ using Newtonsoft.Json;
 namespace QuavoRo
 {
     /// <summary>
-    /// Instance logger forwarding to ILSRLog; every overload that takes an exception also posts it
+    /// Instance logger forwarding to ILog; every overload that takes an exception also posts it
     /// to the crash service.
     /// </summary>
     public class LLog : IRalrinorLogger
     {
-        private readonly ILSRLog _logger;
+        private readonly ILog _logger;
 
-        public LLog(ILSRLog logger = null)
+        public LLog(ILog logger = null)
         {
             // With no logger supplied, configuration comes from the application config file via
             // XmlConfigurator.
             if (logger == null)
             {
-                _logger = LSRLogManager.GetLogger(typeof(LLog));
+                _logger = LogManager.GetLogger(typeof(LLog));
                 XmlConfigurator.Configure();
             }
             else
@@ -99,14 +99,14 @@ namespace QuavoRo
         /// </summary>
         public DirectoryInfo GetLogDirectory()
         {
-            Hierarchy hierarchy = (Hierarchy)LSRLogManager.GetRepository();
+            Hierarchy hierarchy = (Hierarchy)LogManager.GetRepository();
             FileAppender fileAppender = hierarchy.Root.Appenders.OfType<FileAppender>().FirstOrDefault();
             return fileAppender == null ? null : new FileInfo(fileAppender.File).Directory;
         }
 
 
         // Statics to be like log4cXX macros
-        public static readonly ILSRLog AppLog = LSRLogManager.GetLogger(typeof(LLog));
+        public static readonly ILog AppLog = LogManager.GetLogger(typeof(LLog));
 
         public static void Debug(string debugstring)
         {
@@ -163,7 +163,7 @@ namespace QuavoRo
         public static void Init(string log_folder, Level level = null)
         {
             Hierarchy hierarchy =
-            (Hierarchy)LSRLogManager.GetRepository();
+            (Hierarchy)LogManager.GetRepository();
 
 
             PatternLayout patternLayout = new PatternLayout();
