@@ -242,9 +242,9 @@ namespace QuavoRo
         /// <summary>
         /// The predicate ignores the event and returns the flag it was created with.
         /// </summary>
-        public static Func<LogEvent, bool> GetFilterPredicate(bool enableDebug)
+        public static Func<LogEvent, bool> GetFilterPredicate(bool enabled)
         {
-            return e => enableDebug;
+            return e => enabled;
         }
 
 

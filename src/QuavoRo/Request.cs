@@ -4,7 +4,7 @@ using System.Net;
 namespace QuavoRo
 {
     /// <summary>
-    /// Request section populated with this device's host name and addresses.
+    /// Request section populated with this device's host name and ipAddresses.
     /// </summary>
     public class Request
     {
@@ -23,21 +23,21 @@ namespace QuavoRo
             // PostErrors.
             var strHostName = Dns.GetHostName();
             var ipEntry = Dns.GetHostEntry(strHostName);
-            string _iPAddress = string.Empty;
+            string ipAddresses = string.Empty;
             foreach (var addr in ipEntry.AddressList)
             {
                 if (addr.AddressFamily == AddressFamily.InterNetwork)
                 {
-                    if (!string.IsNullOrEmpty(_iPAddress))
-                        _iPAddress += "," + addr.ToString();
+                    if (!string.IsNullOrEmpty(ipAddresses))
+                        ipAddresses += "," + addr.ToString();
                     else
-                        _iPAddress = addr.ToString();
+                        ipAddresses = addr.ToString();
                 }
             }
             this.hostName = strHostName;
             this.url = "";
             this.httpMethod = "POST";
-            this.iPAddress = _iPAddress;
+            this.iPAddress = ipAddresses;
             this.queryString = new QueryString();
             this.form = new RGForm();
             this.headers = new Headers();

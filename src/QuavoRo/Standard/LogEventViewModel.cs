@@ -44,12 +44,12 @@ namespace QuavoRo.Standard
         private const int MaxLogEntries = 10000;
         public void AddLogEvent(LogEvent logEvent)
         {
-            var logEvent2 = new LSRLogEvent(logEvent);
+            var entry = new LSRLogEvent(logEvent);
             if (LogEvents.Count >= MaxLogEntries)
             {
                 LogEvents.RemoveAt(0);
             }
-            LogEvents.Add(logEvent2);
+            LogEvents.Add(entry);
         }
 
         /// <summary>
