@@ -35,9 +35,7 @@ namespace NorviTor
                 EnableConsole = true,
                 Level = LSRLevel.Debug
             };
-            IRalrinorLogger log = new RalrinorLogger(Microsoft.Extensions.Options.Options.Create(opts));
-
-            return log;
+            return new RalrinorLogger(Microsoft.Extensions.Options.Options.Create(opts));
         }
     }
 }

@@ -40,9 +40,9 @@ namespace QuavoRo
             this.user = new User();
             this.breadcrumbs = new List<Breadcrumb>();
             Breadcrumb bcrumb = new Breadcrumb();
-            // Seconds since 1970 from ticks (10,000,000 per second). The parsed 1970 date depends
-            // on the current culture's date order, though both readings give the same day here.
-            bcrumb.timeStamp = (DateTime.UtcNow.Ticks - DateTime.Parse("01/01/1970 00:00:00").Ticks) / 10000000;
+            // Seconds since 1970 from ticks. The parsed 1970 date depends on the current culture's
+            // date order, though both readings give the same day here.
+            bcrumb.timeStamp = (DateTime.UtcNow.Ticks - DateTime.Parse("01/01/1970 00:00:00").Ticks) / TimeSpan.TicksPerSecond;
             bcrumb.level = "error";
             bcrumb.type = "console";
             bcrumb.category = "exception";
