@@ -16,7 +16,7 @@ namespace QuavoRo
     public class MyEnvironment
     {
         /// <summary>
-        /// Native layout struct; not used by the shown constructor.
+        /// Native layout struct; the constructor does not use it.
         /// </summary>
         [StructLayout(LayoutKind.Sequential)]
         public struct SYSTEM_INFO_WCE50

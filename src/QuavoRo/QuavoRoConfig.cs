@@ -21,7 +21,7 @@ namespace QuavoRo
         /// </summary>
         public bool EnableFile { get; set; }
         /// <summary>
-        /// Not read by the logging code shown here.
+        /// Fill RalrinorLogger.ViewModel or not.
         /// </summary>
         public bool EnableObservable { get; set; }
         /// <summary>
@@ -30,15 +30,15 @@ namespace QuavoRo
         public string LogFilePath { get; set; }
 
         /// <summary>
-        /// Not read by the shown code; PostErrors always posts to the service, whatever this flag
-        /// says.
+        /// Send Error and Fatal to Raygun or not; RARayGunLogging.PostErrors always posts, whatever
+        /// this flag says.
         /// </summary>
         public bool EnableRaygun { get; set; }
 
         public bool EnableMemory { get; set; }
 
         /// <summary>
-        /// Not read by the shown code; the key sent is fixed in PostErrors.
+        /// The key RalrinorLogger sends to Raygun with; the key that PostErrors sends is fixed.
         /// </summary>
         public string RaygunApiKey { get; set; }
 
