@@ -4,7 +4,7 @@ using System.Net;
 namespace QuavoRo
 {
     /// <summary>
-    /// Request section populated with this device's host name and ipAddresses.
+    /// Request section populated with this device's host name and addresses.
     /// </summary>
     public class Request
     {
